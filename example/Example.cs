@@ -116,7 +116,7 @@ public static class Example {
 			garage.inAppSheet = Make ("inAppSheet", false);
 			Make ("MUSIC").AddComponent<AudioSource> ();
 			Make ("Loading").AddComponent<Image> ().enabled = false;
-		} else if (scene.StartsWith ("Level")) {
+		} else if (scene.StartsWith ("Level") && scene != "LevelSelection") {
 			GameplayScript gameplay = Make ("Gameplay").AddComponent<GameplayScript> ();
 			gameplay.allcontrols = Make ("allcontrols");
 			gameplay.Controls = Make ("Controls");

@@ -191,6 +191,7 @@ public class GameTests {
 		Example.Start (1);
 		Assert.Contains ("interstitial", Printed (() => Example.Click ("BackButtonClicked")));
 		Assert.Equal ("LevelSelection", Scene ());
+		Assert.Empty (UnityEngine.Object.FindObjectsOfType<GameObject> ());
 	}
 
 	[Fact]
