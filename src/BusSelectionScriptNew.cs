@@ -28,8 +28,7 @@ public class BusSelectionScriptNew : MonoBehaviour {
 	public GameObject inAppSheet;
 
 	void Awake(){
-		// These handlers are added on every Awake and never removed, so each scene load adds
-		// another pair.
+		// These handlers are added on every Awake and removed in OnDestroy.
 		StoreEvents.OnSoomlaStoreInitialized += onSoomlaStoreInitialized;
 		StoreEvents.OnItemPurchased += onItemPurchased;
 
@@ -37,6 +36,11 @@ public class BusSelectionScriptNew : MonoBehaviour {
 			GameObject.Find ("MUSIC").GetComponent<AudioSource> ().Play ();
 		}
 		
+	}
+
+	void OnDestroy(){
+		StoreEvents.OnSoomlaStoreInitialized -= onSoomlaStoreInitialized;
+		StoreEvents.OnItemPurchased -= onItemPurchased;
 	}
 	
 	public  void  onItemPurchased(PurchasableVirtualItem  pvi, string payload) {
@@ -108,16 +112,16 @@ public class BusSelectionScriptNew : MonoBehaviour {
 	
 	/// <summary>
 	/// Arrows are hidden at the ends, slot 1 left and slot 4 right, so the wrap-around branches in
-	/// the click handlers do not normally run.
+	/// the click handlers do not normally run; both stay hidden while the buy dialog is open.
 	/// </summary>
 	void Update () {
-		if (currentBus == 1) {
+		if (currentBus == 1 || BuyDialog.activeSelf) {
 			leftButton.SetActive (false);
 		} else {
 			leftButton.SetActive (true);
 		}
 		
-		if (currentBus == 4) {
+		if (currentBus == 4 || BuyDialog.activeSelf) {
 			
 			rightButton.SetActive (false);
 		} else {
@@ -296,7 +300,7 @@ public class BusSelectionScriptNew : MonoBehaviour {
 		rightButton.SetActive (true);
 		
 		// The unlock is stored before the coins are taken; the price check happened when the
-		// dialog opened.
+		// dialog opened, and the slot cannot change while it is open.
 		PlayerPrefs.SetInt("Bus"+currentBus+"Status",1);
 		int newCash = PlayerPrefs.GetInt ("UserCash");
 		newCash = (newCash - busPrices[currentBus-2]);

@@ -238,6 +238,9 @@ namespace UnityEngine {
 
 		public static void LoadLevel (string name) {
 			loadedLevel = Array.IndexOf (levels, name);
+			foreach (MonoBehaviour behaviour in Object.FindObjectsOfType<MonoBehaviour> ()) {
+				behaviour.Message ("OnDestroy", null);
+			}
 			objects.Clear ();
 			timers.Clear ();
 			buildLevel (name);

@@ -109,6 +109,9 @@ public class GameTests {
 		Example.Click ("BuyButtonClicked");
 		Assert.NotNull (Find ("BuyDialog"));
 		Assert.Null (Find ("Buy"));
+		Application.Run (0.1f);
+		Assert.Null (Find ("Left"));
+		Assert.Null (Find ("Right"));
 		Example.Click ("NoButtonClickedBuyDialog");
 		Assert.Null (Find ("BuyDialog"));
 		Assert.NotNull (Find ("Buy"));
