@@ -238,7 +238,6 @@ public class BusSelectionScriptNew : MonoBehaviour {
 				// Example: slot 3 shows busPrices[1] followed by "Xps".
 				BusPriceText.text = busPrices [busNumber-2]+"Xps";
 			} else if (i == 1) {
-				int engine = PlayerPrefs.GetInt("Car"+currentBus+"EngineStatus");
 				
 				HideLockAndResetPriceAfterInApp();
 				
@@ -317,7 +316,6 @@ public class BusSelectionScriptNew : MonoBehaviour {
 		// Slot 1 is selectable even though no Bus1Status key is ever written.
 		if (ChassisStaus == 1 || currentBus == 1) {
 			PlayerPrefs.SetInt ("SelectedBus", currentBus);
-			int selectedMode = PlayerPrefs.GetInt("SelectedMode");
 			int currentLevel = PlayerPrefs.GetInt("CurrentLevel");
 			GameObject.Find ("Loading").GetComponent<Image> ().enabled = true;
 			Application.LoadLevel ("Level"+currentLevel);

@@ -30,17 +30,15 @@ public class GameplayScript : MonoBehaviour {
 	void Awake(){
 		
 		isGameComplete = false;
-		int selectedmode= PlayerPrefs.GetInt("SelectedMode");
 		currentlevel = PlayerPrefs.GetInt ("CurrentLevel",1 );
 		print ("Current Level Played ::: "+currentlevel);
 		
-		GameObject mod;
 		// Levels 1 to 10 load the "MTB ENV" environment and later levels load "MTB Desert"; both
 		// must be under Resources.
 		if(currentlevel<=10){
-			mod = Instantiate (Resources.Load ("MTB ENV")) as GameObject;
+			Instantiate (Resources.Load ("MTB ENV"));
 		}else{
-			mod=Instantiate(Resources.Load("MTB Desert"))as GameObject;
+			Instantiate(Resources.Load("MTB Desert"));
 		}
 		int currentBus = PlayerPrefs.GetInt("SelectedBus");
 		// The saved selection is overwritten, so the first child of "Bicycles" is always the one
@@ -84,7 +82,6 @@ public class GameplayScript : MonoBehaviour {
 	
 	public void ShowGameButtons(){
 		allcontrols.SetActive (true);
-		int controls = PlayerPrefs.GetInt("Controls",2);
 	}
 	
 	void Update (){
@@ -115,7 +112,6 @@ public class GameplayScript : MonoBehaviour {
 
 	public void ShowGameComplete()
 	{   
-		int selectedmode= PlayerPrefs.GetInt("SelectedMode");
 		// totalLevels counts unlocked levels and starts at 1.
 		int totalLevels= PlayerPrefs.GetInt("totalLevels",1);
 		int currentLevel=PlayerPrefs.GetInt("CurrentLevel",1);
