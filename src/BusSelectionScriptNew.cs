@@ -231,13 +231,13 @@ public class BusSelectionScriptNew : MonoBehaviour {
 		
 		if (busNumber != 1) {
 			// A missing key reads as 0, so a bus that was never bought counts as locked.
-			int i = PlayerPrefs.GetInt ("Bus" + busNumber + "Status");
-			if (i == 0) {
+			int status = PlayerPrefs.GetInt ("Bus" + busNumber + "Status");
+			if (status == 0) {
 				Locked.SetActive (true);
 				BuyButton.SetActive (true);
 				// Example: slot 3 shows busPrices[1] followed by "Xps".
 				BusPriceText.text = busPrices [busNumber-2]+"Xps";
-			} else if (i == 1) {
+			} else if (status == 1) {
 				
 				HideLockAndResetPriceAfterInApp();
 				
@@ -311,10 +311,10 @@ public class BusSelectionScriptNew : MonoBehaviour {
 	public void SelectButtonClicked(){
 		PlayClickSound ();
 		
-		int ChassisStaus = PlayerPrefs.GetInt ("Bus" + currentBus + "Status");
+		int status = PlayerPrefs.GetInt ("Bus" + currentBus + "Status");
 		
 		// Slot 1 is selectable even though no Bus1Status key is ever written.
-		if (ChassisStaus == 1 || currentBus == 1) {
+		if (status == 1 || currentBus == 1) {
 			PlayerPrefs.SetInt ("SelectedBus", currentBus);
 			int currentLevel = PlayerPrefs.GetInt("CurrentLevel");
 			GameObject.Find ("Loading").GetComponent<Image> ().enabled = true;

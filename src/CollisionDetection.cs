@@ -44,11 +44,11 @@ public class CollisionDetection : MonoBehaviour {
 	/// A crash can come from a solid collision as well as a trigger, and both go through the same
 	/// guard.
 	/// </summary>
-	void OnCollisionEnter(Collision collider){
+	void OnCollisionEnter(Collision collision){
 
-		if (collider.gameObject.tag == "CrashPlane" && !GameplayScript.isGameComplete) {
+		if (collision.gameObject.tag == "CrashPlane" && !GameplayScript.isGameComplete) {
 
-			Debug.Log (collider.gameObject.tag);
+			Debug.Log (collision.gameObject.tag);
 			GameplayScript.isGameComplete = true;
 			GameFail ();
 		}

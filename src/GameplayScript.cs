@@ -116,15 +116,15 @@ public class GameplayScript : MonoBehaviour {
 		int totalLevels= PlayerPrefs.GetInt("totalLevels",1);
 		int currentLevel=PlayerPrefs.GetInt("CurrentLevel",1);
 		Debug.Log ("Curren Level "+currentLevel);
-		int rewardCash=PlayerPrefs.GetInt ("UserCash");
+		int userCash=PlayerPrefs.GetInt ("UserCash");
 		
 		mycash = PlayerPrefs.GetInt("mycash");
 		
 		// The reward is level times 1000; for example, level 3 pays 3000 coins.
-		rewardCash+=(currentLevel*1000);
+		userCash+=(currentLevel*1000);
 		RewardText.text=(currentLevel*1000).ToString();
 		
-		PlayerPrefs.SetInt ("UserCash", rewardCash);
+		PlayerPrefs.SetInt ("UserCash", userCash);
 		
 		// Only clearing the newest unlocked level unlocks the next one, so replaying an earlier
 		// level unlocks nothing.
