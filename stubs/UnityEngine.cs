@@ -115,9 +115,9 @@ namespace UnityEngine {
 		public Transform parent { get; private set; }
 		readonly List<Transform> children = new List<Transform> ();
 
-		public void SetParent (Transform p) {
-			parent = p;
-			p.children.Add (this);
+		public void SetParent (Transform parent) {
+			this.parent = parent;
+			parent.children.Add (this);
 		}
 
 		public Transform GetChild (int index) {

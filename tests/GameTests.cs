@@ -1,4 +1,4 @@
-// One test a job of shared/jobs.md, then the rules that the jobs rest on: the real scripts in the
+// One test for each thing the game does, then the rules that they rest on: the real scripts in the
 // scenes that the example builds, driven as its commands do. The scripts keep state in statics, so
 // the tests run one at a time, each from cleared PlayerPrefs.
 using System;
